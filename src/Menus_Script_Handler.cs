@@ -90,7 +90,7 @@ public class Menus_Script_Handler : MonoBehaviour, IGSSInAppPurchases
     void Update()
     {
         // Escape shows the exit ad only on the main menu, and inLevelSelection is set from
-        // playButton until backButton.
+        // playButton until BackButton or backButton.
         if (!inLevelSelection)
         {
             if (Input.GetKeyDown(KeyCode.Escape))
@@ -165,6 +165,7 @@ public class Menus_Script_Handler : MonoBehaviour, IGSSInAppPurchases
         main_menu_screen.SetActive(true);
         carSelection_screen.SetActive(false);
         garage.SetActive(false);
+        inLevelSelection = false;
     }
 
     public void level_selection_initaliztion()
