@@ -137,8 +137,8 @@ namespace UnityEngine
         public const double frame = 0.1;
         public static List<GameObject> roots = new List<GameObject>();
         public static Action<string> levelLoader;
-        public static KeyCode? pressed;
-        public static double time;
+        internal static KeyCode? pressed;
+        static double time;
         static List<(IEnumerator routine, double due)> coroutines = new List<(IEnumerator, double)>();
 
         public static IEnumerable<GameObject> Objects() => roots.SelectMany(Active);
