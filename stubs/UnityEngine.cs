@@ -149,8 +149,8 @@ namespace UnityEngine
         public static IEnumerable<MonoBehaviour> Behaviours() => Object.FindObjectsOfType<MonoBehaviour>();
 
         /// <summary>Calls a method by name, public or not, as GameObject.SendMessage does.</summary>
-        public static object Send(MonoBehaviour behaviour, string method, params object[] args) =>
-            behaviour.GetType().GetMethod(method, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance)?.Invoke(behaviour, args);
+        public static object Send(MonoBehaviour behaviour, string method) =>
+            behaviour.GetType().GetMethod(method, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance)?.Invoke(behaviour, null);
 
         /// <summary>Ends the current scene (OnDisable) and starts the given one: Awake, OnEnable, then Start.</summary>
         public static void Load(params GameObject[] scene)
