@@ -50,25 +50,25 @@ public class WeatherSystem : MonoBehaviour {
         else
         {
             rcccam.GetComponent<Camera>().far = 250;
-            int random;
+            int weatherIndex;
             
                 // Level 2 uses weathers[3], so weathers needs at least four entries. Every other
                 // level uses weathers[0].
                 if (selectedLevel_Prefs == 2)
-                    random = 3;
+                    weatherIndex = 3;
                 else
-                    random = 0;
+                    weatherIndex = 0;
                 // Every Skybox component in the scene gets the material, not just the camera's.
-                Skybox[] skybox = FindObjectsOfType<Skybox>();
+                Skybox[] skyboxes = FindObjectsOfType<Skybox>();
 
-            for (int i = 0; i < skybox.Length; i++)
+            for (int i = 0; i < skyboxes.Length; i++)
             {
-                skybox[i].material = weathers[random].skybox;
+                skyboxes[i].material = weathers[weatherIndex].skybox;
             }
-            RenderSettings.ambientSkyColor = weathers[random].skyGradient;
-            RenderSettings.ambientEquatorColor = weathers[random].equatorGradient;
-            RenderSettings.ambientGroundColor = weathers[random].groundGradient;
-            Debug.Log("Rain: " + 3 + " WeatherType: " + (int)weathers[random].weatherType);
+            RenderSettings.ambientSkyColor = weathers[weatherIndex].skyGradient;
+            RenderSettings.ambientEquatorColor = weathers[weatherIndex].equatorGradient;
+            RenderSettings.ambientGroundColor = weathers[weatherIndex].groundGradient;
+            Debug.Log("Rain: " + 3 + " WeatherType: " + (int)weathers[weatherIndex].weatherType);
         }
     }
 }
