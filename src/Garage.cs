@@ -34,11 +34,9 @@ public class Garage : MonoBehaviour
         // Car 1 is always owned, so the first car never shows the locked dialog.
         PlayerPrefs.SetInt("unlockcar1", 1);
         anim = this.gameObject.GetComponent<Animator>();
-        var _coins = PlayerPrefs.GetInt("Coins", 0);
-        coinsText.text = _coins.ToString();  
+        coinsText.text = PlayerPrefs.GetInt("Coins", 0).ToString();
         CheckCar(carNo);
-        int GarageCars = totalobjects.Length;
-        backcounter = GarageCars;
+        backcounter = totalobjects.Length;
     }
     public void CheckCar(int carNo)
     {
