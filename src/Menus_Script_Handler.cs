@@ -189,7 +189,7 @@ public class Menus_Script_Handler : MonoBehaviour, IGSSInAppPurchases
             level[i].GetComponent<Button>().interactable = true;
 
             // Child 0 is hidden for each unlocked level.
-            level[i].gameObject.transform.GetChild(0).gameObject.SetActive(false);
+            level[i].transform.GetChild(0).gameObject.SetActive(false);
         }
     }
 

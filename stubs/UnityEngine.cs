@@ -28,7 +28,6 @@ namespace UnityEngine
         public bool activeSelf = true;
         public List<Component> components = new List<Component>();
         public Transform transform;
-        public GameObject gameObject => this;
         public bool activeInHierarchy => activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
         public GameObject(string name)
